@@ -459,7 +459,7 @@ namespace GearsProcurement
             //VALIDATE
             if (string.IsNullOrEmpty(cMsg))
             {
-                cMsg = ReceivingReport_Validate(gp);
+                cMsg = PurchaseCostChange_Validate(gp);
             }
 
             //SUBMIT

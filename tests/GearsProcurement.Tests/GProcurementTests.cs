@@ -37,7 +37,7 @@ namespace GearsProcurement.Tests
             return (string)typeof(GProcurement).GetMethod(method).Invoke(null, new object[] { gp });
         }
 
-        // Each X_Submit validates (X_Validate, or ReceivingReport_Validate for PurchaseCostChange), then submits.
+        // Each X_Submit validates (X_Validate), then submits.
         [Theory]
         [InlineData("PurchaseRequest")]
         [InlineData("Quotation")]
